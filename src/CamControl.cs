@@ -14,18 +14,18 @@ public class CamControl : MonoBehaviour
     void Update()
     {
         if (Input.GetMouseButtonDown(0)){
-            // The whole pan runs inside one frame, so the camera jumps instead of sliding; a
-            // deltaTime of zero while frozen would never end the loop.
+            // The whole pan runs inside one frame, so the camera jumps instead of sliding; unscaled
+            // time keeps the loop finite while the game is frozen.
             while (transform.position.x > 0)
             {
-                transform.position += new Vector3(-1, 0, 0) * speed * Time.deltaTime;
+                transform.position += new Vector3(-1, 0, 0) * speed * Time.unscaledDeltaTime;
             }
         }
         if (Input.GetMouseButtonDown(1))
         {
             while (transform.position.x < 6.6)
             {
-                transform.position += new Vector3(1, 0, 0) * speed * Time.deltaTime;
+                transform.position += new Vector3(1, 0, 0) * speed * Time.unscaledDeltaTime;
             }
         }
 

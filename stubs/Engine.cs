@@ -25,7 +25,7 @@ namespace UnityEngine
         {
             inFrame = true;
             float scale = Time.timeScale;
-            Time.deltaTime = 0.02f * scale;
+            Time.deltaTime = Time.unscaledDeltaTime * scale;
             foreach (var b in Scripts().Where(b => !b.started && Live(b)))
             {
                 b.started = true;
@@ -162,7 +162,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float timeScale = 1, deltaTime, time;
+        public static float timeScale = 1, deltaTime, time, unscaledDeltaTime = 0.02f;
     }
 
     public static class Input
