@@ -68,7 +68,7 @@ public static class Program
     private static void Show()
     {
         var camera = Camera.main;
-        Console.WriteLine($"scene {SceneManager.GetActiveScene().buildIndex}, time scale {Time.timeScale}, camera {camera?.transform.position}, cursor {Cursor.texture?.name ?? "default"}");
+        Console.WriteLine($"scene {SceneManager.GetActiveScene().buildIndex}, time scale {Time.timeScale}, camera {camera?.transform.position.ToString() ?? "none"}, cursor {Cursor.texture?.name ?? "default"}");
         foreach (var g in Engine.objects.Where(g => g.activeInHierarchy))
         {
             var parts = new List<string>();
