@@ -22,7 +22,7 @@ public class GameTests
         PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "lawn-defence-tests.txt");
         File.Delete(PlayerPrefs.file);
         Application.quitting = false;
-        Time.timeScale = 1;
+        (Time.timeScale, Time.time) = (1, 0);
         Input.mousePosition = default;
         Scenes.Register();
         SceneManager.LoadScene(0);
