@@ -11,9 +11,9 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public const int PlantLayer = 6, ZombieLayer = 7, TileLayer = 8, SunLayer = 9;
+    private const int PlantLayer = 6, ZombieLayer = 7, TileLayer = 8, SunLayer = 9;
     /// <summary>The y of each lawn row: a tile's y less 0.5, where Manager puts plants.</summary>
-    public static readonly float[] rows = { 0.5f, -0.5f, -1.5f, -2.5f, -3.5f };
+    private static readonly float[] rows = { 0.5f, -0.5f, -1.5f, -2.5f, -3.5f };
     private static GameObject temp, sun, zombie;
     private static ZombieType[] types;
     private static readonly List<(GameObject prefab, int price)> cards = new();
