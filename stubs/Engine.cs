@@ -54,7 +54,7 @@ namespace UnityEngine
         private static bool Live(Behaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
         private static void Each(string message)
         {
-            foreach (var b in Scripts().Where(Live)) Send(b, message);
+            foreach (var b in Scripts().Where(b => b.started && Live(b))) Send(b, message);
         }
 
         internal static void Send(Component target, string message, params object[] args)
