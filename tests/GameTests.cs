@@ -110,6 +110,8 @@ public class GameTests
         Assert.True(camera.position.x <= 0);
         Assert.True(Task.Run(() => Run("press Pause", "rclick")).Wait(5000), "a right click while paused never ends");
         Assert.True(camera.position.x >= 6.6f);
+        Assert.True(Task.Run(() => Run("click 0 5")).Wait(5000), "a left click while paused never ends");
+        Assert.True(camera.position.x <= 0);
     }
 
     [Fact]
