@@ -35,8 +35,9 @@ public class Lose : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         // Layer 7 marks the colliders that end the game when they reach this trigger.
-        if(collision.gameObject.layer == 7)
+        if(collision.gameObject.layer == 7 && !hasLost)
         {
+            hasLost = true;
             main.Stop();
             main.PlayOneShot(loseMusic);
             main.PlayOneShot(scream);

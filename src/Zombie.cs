@@ -79,8 +79,8 @@ public class Zombie : MonoBehaviour
     }
     private void Eat()
     {
-        // The cooldown and a destroyed target both skip the bite.
-        if (!canEat || !targetPlant)
+        // The cooldown, a destroyed target and death each skip the bite.
+        if (!canEat || !targetPlant || !stillCanEat)
         {
             return;
         }
