@@ -239,8 +239,7 @@ public class GameTests
     public void CherryBombExplodesAfterASecondOnNearZombiesAndFreesItsTile()
     {
         Level(150);
-        Until(() => All<Zombie>().Length > 0);
-        var zombie = One<Zombie>();
+        var zombie = FirstZombie();
         Until(() => zombie.transform.position.x < 6.4f);
         Run("press CherryBomb", "click 5 1", "wait 0.9");
         Assert.True(TileAt(5, 1).hasPlant);
@@ -262,8 +261,7 @@ public class GameTests
         Assert.False(mine.activeInHierarchy);
         Run("wait 0.2");
         Assert.True(mine.activeInHierarchy);
-        Until(() => All<Zombie>().Length > 0);
-        var zombie = One<Zombie>();
+        var zombie = FirstZombie();
         Until(() => zombie == null);
         Assert.True(TileAt(5, 1).hasPlant);
         Run("wait 0.5");
